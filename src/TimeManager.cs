@@ -65,17 +65,15 @@ public class TimeManager : MonoBehaviour
             {
                 updateReadyText();
 
-                // Checked only on a one-second tick, so the switch to InProgress can come up to a
-                // second after readyTime runs out.
-                if (stateCountDownTimer < 0)
-                {
-                    State = GameState.InProgress;
-                    return;
-                }
-
                 // Carries the overshoot into the next second so the one-second ticks don't drift:
-                // at -0.03 the timer restarts at 1.03.
-                secondCountDownTimer = 1.0f - secondCountDownTimer;
+                // at -0.03 the timer restarts at 0.97.
+                secondCountDownTimer = 1.0f + secondCountDownTimer;
+            }
+
+            if (stateCountDownTimer < 0)
+            {
+                State = GameState.InProgress;
+                return;
             }
         }
         else if (currentState == GameState.InProgress)
@@ -88,7 +86,7 @@ public class TimeManager : MonoBehaviour
                 updateTimeText();
                 // Same carry-over as in Starting, so the TIME display keeps step with the round
                 // clock.
-                secondCountDownTimer = 1.0f - secondCountDownTimer;
+                secondCountDownTimer = 1.0f + secondCountDownTimer;
             }
 
             if (stateCountDownTimer < 0)

@@ -12,15 +12,14 @@ public class VelocityDisplay : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-	
+		lastPosition = target.transform.position;
 	}
 	
 	void FixedUpdate()
 	{
 		if (measuring) {
 			// Measures the speed from the change in position, which also works for objects moved
-			// without physics. The first step counts from the origin, so the first reading can be
-			// large.
+			// without physics.
 			measuredVelocity =  (target.transform.position - lastPosition) / Time.deltaTime;
 			lastPosition = target.transform.position;
 		} else {
