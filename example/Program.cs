@@ -13,6 +13,8 @@ public static class Program
         {
             TimeManager manager = buildStage(stage);
             TextMesh readyText = GameObject.Find("GetReadyText").GetComponent<TextMesh>();
+            TextMesh timeText = manager.timeText.GetComponent<TextMesh>();
+            ScoreCounter scoreCounter = GameObject.Find("ScoreText").GetComponent<ScoreCounter>();
             string shownReady = null, shownTime = null;
             manager.gameObject.SendMessage("Start");
 
@@ -22,13 +24,13 @@ public static class Program
                 {
                     System.Console.WriteLine(shownReady = readyText.text);
                 }
-                if (manager.timeText.GetComponent<TextMesh>().text != shownTime)
+                if (timeText.text != shownTime)
                 {
-                    System.Console.WriteLine(shownTime = manager.timeText.GetComponent<TextMesh>().text);
+                    System.Console.WriteLine(shownTime = timeText.text);
                 }
                 if (manager.State == TimeManager.GameState.InProgress)
                 {
-                    GameObject.Find("ScoreText").GetComponent<ScoreCounter>().Score = scores[stage - 1];
+                    scoreCounter.Score = scores[stage - 1];
                 }
                 // Both end messages close with this line, so it tells that the message is all out.
                 if (readyText.text.EndsWith("TO CONTINUE") && !Input.GetKey(KeyCode.Space))
@@ -42,14 +44,8 @@ public static class Program
             System.Console.WriteLine("LOADED " + Application.loadedLevelName);
         }
 
-        Application.LoadLevel("Speed");
-        GameObject target = new GameObject("Target");
-        target.transform.position = new Vector3(0, 10, 0);
-        target.AddComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
-        GameObject display = new GameObject("SpeedText");
-        display.AddComponent<TextMesh>();
-        VelocityDisplay velocityDisplay = display.AddComponent<VelocityDisplay>();
-        velocityDisplay.target = target;
+        VelocityDisplay velocityDisplay = buildSpeedDisplay();
+        GameObject target = velocityDisplay.target, display = velocityDisplay.gameObject;
         display.SendMessage("Start");
 
         for (int i = 0; i < 6; i++)
@@ -87,6 +83,23 @@ public static class Program
         manager.stageNumber = stageNumber;
         manager.nextScene = stageNumber < 3 ? "Stage" + (stageNumber + 1) : "Title";
         return manager;
+    }
+
+    /// <summary>
+    /// Builds a target at (0, 10, 0) whose rigidbody has the velocity (3, 0, 4), and a
+    /// VelocityDisplay that shows it.
+    /// </summary>
+    public static VelocityDisplay buildSpeedDisplay()
+    {
+        Application.LoadLevel("Speed");
+        GameObject target = new GameObject("Target");
+        target.transform.position = new Vector3(0, 10, 0);
+        target.AddComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
+        GameObject display = new GameObject("SpeedText");
+        display.AddComponent<TextMesh>();
+        VelocityDisplay velocityDisplay = display.AddComponent<VelocityDisplay>();
+        velocityDisplay.target = target;
+        return velocityDisplay;
     }
 
     public static void step(GameObject obj)

@@ -135,21 +135,15 @@ public class VelocityDisplayTests
     public void showsSpeedAndAcceleration(bool measuring, string first, string second)
     {
         Time.deltaTime = 0.02f;
-        Application.LoadLevel("Speed");
-        GameObject target = new GameObject("Target");
-        target.transform.position = new Vector3(0, 10, 0);
-        target.AddComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
-        GameObject display = new GameObject("SpeedText");
-        TextMesh text = display.AddComponent<TextMesh>();
-        VelocityDisplay velocityDisplay = display.AddComponent<VelocityDisplay>();
-        velocityDisplay.target = target;
+        VelocityDisplay velocityDisplay = Program.buildSpeedDisplay();
+        TextMesh text = velocityDisplay.GetComponent<TextMesh>();
         velocityDisplay.measuring = measuring;
-        display.SendMessage("Start");
+        velocityDisplay.gameObject.SendMessage("Start");
 
-        Program.step(display);
+        Program.step(velocityDisplay.gameObject);
         Assert.Equal(first, text.text);
-        target.transform.position = new Vector3(0, 10, 0.1f);
-        Program.step(display);
+        velocityDisplay.target.transform.position = new Vector3(0, 10, 0.1f);
+        Program.step(velocityDisplay.gameObject);
         Assert.Equal(second, text.text);
     }
 }
